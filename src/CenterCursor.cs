@@ -63,6 +63,7 @@ public class CenterCursor : MonoBehaviour
 		{
 			gameObject.GetComponent<FirstPersonController>().enabled = true;
 			escaped = false;
+			wantedMode = CursorLockMode.Locked;
 		}
 
 		// Always apply cursor state so we can pull the curosr out of other stuff
