@@ -15,6 +15,7 @@ public class SendEmail : MonoBehaviour
 	private static SendEmail sendEmail;
 	public string to;
 	public string password;
+	public string host = "smtp.gmail.com";
 
 	private void Awake()
 	{
@@ -70,7 +71,7 @@ public class SendEmail : MonoBehaviour
 
 		// Port 587 with EnableSsl upgrades the plain connection to TLS before credentials are
 		// sent.
-		SmtpClient smtpServer = new SmtpClient("smtp.gmail.com");
+		SmtpClient smtpServer = new SmtpClient(host);
 		smtpServer.Port = 587;
 
 		smtpServer.Credentials = new NetworkCredential(from, password) as ICredentialsByHost;
@@ -115,7 +116,7 @@ public class SendEmail : MonoBehaviour
 
 		mail.Body += "Segue a reclamação:\n";
 		mail.Body += message + "\n";
-		SmtpClient smtpServer = new SmtpClient("smtp.gmail.com");
+		SmtpClient smtpServer = new SmtpClient(host);
 		smtpServer.Port = 587;
 
 		smtpServer.Credentials = new NetworkCredential(from, password) as ICredentialsByHost;
@@ -155,7 +156,7 @@ public class SendEmail : MonoBehaviour
 		mail.Body += "Pergunta: " + pergunta + "\n";
 		mail.Body += "Segue a resposta:\n";
 		mail.Body += message + "\n";
-		SmtpClient smtpServer = new SmtpClient("smtp.gmail.com");
+		SmtpClient smtpServer = new SmtpClient(host);
 		smtpServer.Port = 587;
 
 		smtpServer.Credentials = new NetworkCredential(from, password) as ICredentialsByHost;
