@@ -313,8 +313,9 @@ public class Jobs : IDisposable
 		Assert.Equal("Aguarde...", Get<Text>("messageText").text);
 		Assert.False(Shown("reclamePanel"));
 		Do("wait 1.5");
-		Assert.Contains("Nome completo: Ana Souza\n", Mails().Single());
-		Assert.Contains("Segue a reclamação:\nMuito frio\n", Mails().Single());
+		string mail = Mails().Single();
+		Assert.Contains("Nome completo: Ana Souza\n", mail);
+		Assert.Contains("Segue a reclamação:\nMuito frio\n", mail);
 		Assert.Equal("Obrigado! Sua reclamação foi enviada.", Get<Text>("messageText").text);
 
 		Do("press MessageManager.HideMessagePanel");
