@@ -41,7 +41,6 @@ namespace UnityEngine
 
 		public GameObject gameObject { get { return this; } }
 		public Transform transform { get { return (Transform)components[0]; } }
-		public bool activeSelf { get { return active; } }
 		public bool activeInHierarchy
 		{
 			get { return active && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
@@ -171,8 +170,8 @@ namespace UnityEngine
 		}
 	}
 
-	public enum CursorLockMode { None, Locked, Confined }
-	public enum KeyCode { None = 0, Escape = 27 }
+	public enum CursorLockMode { None, Locked }
+	public enum KeyCode { Escape = 27 }
 
 	public static class Cursor
 	{
