@@ -25,7 +25,7 @@ namespace UnityEngine
 
 		public static IEnumerable<GameObject> activeObjects { get { return objects.Where(g => g.activeInHierarchy).ToList(); } }
 
-		public static GameObject Find(string name) { return objects.FirstOrDefault(g => g.name == name && !g.destroyed); }
+		public static GameObject Find(string name) { return objects.FirstOrDefault(g => g.name == name); }
 
 		public static void Register(string sceneName, Action build) { scenes[sceneName] = build; }
 

@@ -17,7 +17,7 @@ namespace UnityEngine
 
 		public static Object FindObjectOfType(Type type)
 		{
-			return Host.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).FirstOrDefault(type.IsInstanceOfType);
+			return Host.activeObjects.SelectMany(g => g.components).FirstOrDefault(type.IsInstanceOfType);
 		}
 
 		public static void DontDestroyOnLoad(Object target)
