@@ -202,7 +202,15 @@ public class ContributeManager : MonoBehaviour {
 
 	void EnviarEmail()
 	{
-		sendEmail.SendEmailContribuition (fileToAtach, contribuicao_x);
+		try
+		{
+			sendEmail.SendEmailContribuition (fileToAtach, contribuicao_x);
+		}
+		catch (System.Exception e)
+		{
+			Debug.LogError(e);
+			messageManager.ShowConfirmationMessage ("Erro: Não foi possível enviar o e-mail.");
+		}
 	}
 
 

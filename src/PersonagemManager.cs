@@ -158,7 +158,15 @@ public class PersonagemManager : MonoBehaviour
 
 	private void EnviarEmail ()
 	{
-		sendEmail.SendEmailRespostaPersonagem(nomePersonagem, pergunta, resposta_x);
+		try
+		{
+			sendEmail.SendEmailRespostaPersonagem(nomePersonagem, pergunta, resposta_x);
+		}
+		catch (System.Exception e)
+		{
+			Debug.LogError(e);
+			messageManager.ShowConfirmationMessage("Erro: Não foi possível enviar o e-mail.");
+		}
 	}
 
 }

@@ -89,6 +89,14 @@ public class ReclameManager : MonoBehaviour
 
 	private void EnviarEmail ()
 	{
-		sendEmail.SendEmailReclamacao(reclamacao_x);
+		try
+		{
+			sendEmail.SendEmailReclamacao(reclamacao_x);
+		}
+		catch (System.Exception e)
+		{
+			Debug.LogError(e);
+			messageManager.ShowConfirmationMessage("Erro: Não foi possível enviar o e-mail.");
+		}
 	}
 }

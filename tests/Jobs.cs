@@ -324,12 +324,25 @@ public class Jobs : IDisposable
 	}
 
 	[Fact]
-	public void J13_AMailTheServerRefusesShowsNoConfirmation()
+	public void J10_J12_J13_AMailTheServerRefusesShowsAnErrorAndTheFormAgain()
 	{
 		Visita();
 		SendEmail.Instance().password = "outra";
+		string erro = "Erro: Não foi possível enviar o e-mail.";
 		Do("press ReclameManager.ShowReclamePanel", "type reclamacao Muito frio", "press ReclameManager.EnviarReclamacaoUsuario", "wait 1.5");
-		Assert.Equal("Aguarde...", Get<Text>("messageText").text);
+		Assert.Equal(erro, Get<Text>("messageText").text);
+		Do("press MessageManager.HideMessagePanel", "press ReclameManager.HideReclamePanel");
+
+		Do("ask Dom Pedro | Quem sou eu?", "type resposta O vaso", "press PersonagemManager.GravarContribuicaoUsuario", "wait 1.5");
+		Assert.Equal(erro, Get<Text>("messageText").text);
+		Do("press MessageManager.HideMessagePanel", "press PersonagemManager.DesativarModal");
+
+		string nota = Path.Combine(Application.persistentDataPath, "nota.txt");
+		File.WriteAllText(nota, "Texto anexado");
+		Do("press ContributeManager.ShowContributePanel", "type arquivo " + nota, "press ContributeManager.GravarContribuicaoUsuario", "wait 1.5");
+		Assert.Equal(erro, Get<Text>("messageText").text);
+		Do("press MessageManager.HideMessagePanel");
+		Assert.True(Shown("contribuaPanel"));
 		Assert.Empty(Mails());
 	}
 
