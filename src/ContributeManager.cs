@@ -160,15 +160,15 @@ public class ContributeManager : MonoBehaviour {
 		//---------------------------------------------------------------
 		if (fileToAtach != null && fileToAtach != string.Empty)
 		{
-			// Substring match on the whole path, case-sensitive: "a.pdf" passes, "a.PDF" is
-			// rejected, and ".doc" also matches ".docx".
+			// Matched on the end of the path, case-sensitive: "a.pdf" passes, "a.PDF" and "a.docx"
+			// are rejected.
 			if (
-				!(fileToAtach.Contains(".txt")  ||
-					fileToAtach.Contains(".pdf")  ||
-					fileToAtach.Contains(".doc")  ||
-					fileToAtach.Contains(".jpg")  ||
-					fileToAtach.Contains(".png")  ||
-					fileToAtach.Contains(".jpeg")))
+				!(fileToAtach.EndsWith(".txt")  ||
+					fileToAtach.EndsWith(".pdf")  ||
+					fileToAtach.EndsWith(".doc")  ||
+					fileToAtach.EndsWith(".jpg")  ||
+					fileToAtach.EndsWith(".png")  ||
+					fileToAtach.EndsWith(".jpeg")))
 			{
 				errorMessage = "Erro: Formato não suportado. Escolha um arquivo do tipo .txt, .pdf, .doc, .jpg, jpeg ou .png";
 				return false;

@@ -86,7 +86,11 @@ public class SendEmail : MonoBehaviour
 			, System.Net.Security.SslPolicyErrors sslPolicyErrors) { return sslPolicyErrors == System.Net.Security.SslPolicyErrors.None; };
 		// Send blocks the frame until the server replies. If it throws, the confirmation below is
 		// never shown.
-		smtpServer.Send(mail);
+		using (mail)
+		using (smtpServer)
+		{
+			smtpServer.Send(mail);
+		}
 
 		// MessageManager is looked up at send time, so it only has to exist when the mail goes
 		// out.
@@ -126,7 +130,11 @@ public class SendEmail : MonoBehaviour
 			, System.Security.Cryptography.X509Certificates.X509Certificate certificate
 			, System.Security.Cryptography.X509Certificates.X509Chain chain
 			, System.Net.Security.SslPolicyErrors sslPolicyErrors) { return sslPolicyErrors == System.Net.Security.SslPolicyErrors.None; };
-		smtpServer.Send(mail);
+		using (mail)
+		using (smtpServer)
+		{
+			smtpServer.Send(mail);
+		}
 
 		messageManager = MessageManager.Instance();
 		messageManager.ShowConfirmationMessage("Obrigado! Sua reclamação foi enviada.");
@@ -166,7 +174,11 @@ public class SendEmail : MonoBehaviour
 			, System.Security.Cryptography.X509Certificates.X509Certificate certificate
 			, System.Security.Cryptography.X509Certificates.X509Chain chain
 			, System.Net.Security.SslPolicyErrors sslPolicyErrors) { return sslPolicyErrors == System.Net.Security.SslPolicyErrors.None; };
-		smtpServer.Send(mail);
+		using (mail)
+		using (smtpServer)
+		{
+			smtpServer.Send(mail);
+		}
 
 		messageManager = MessageManager.Instance();
 		messageManager.ShowConfirmationMessage("Obrigado! Sua resposta foi enviada.");
