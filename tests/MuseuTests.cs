@@ -13,17 +13,17 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// Each job played as the visitor plays it, through the example's scenes, with the stand-in
+/// Each part of the museum played as the visitor plays it, through the example's scenes, with the stand-in
 /// servers running.
 /// </summary>
-public class Jobs : IDisposable
+public class MuseuTests : IDisposable
 {
 	static readonly string Servidores = Path.Combine(Path.GetTempPath(), "museu-servidores");
 	static readonly string NL = Environment.NewLine;
 	static readonly string[] Formulario = { "type nomecompleto Ana Souza", "choose dianascimento 12", "choose mesnascimento 05",
 		"choose anonascimento 1990", "type profissao Professora", "type endereco Rua São João", "type email ana@museu.br" };
 
-	public Jobs()
+	public MuseuTests()
 	{
 		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
 		foreach (string file in Directory.GetFiles(Servidores, "*", SearchOption.AllDirectories))
@@ -84,7 +84,7 @@ public class Jobs : IDisposable
 	}
 
 	[Fact]
-	public void J1_RegistrationShowsTheFirstErrorInFormOrderAndSavesAValidForm()
+	public void RegistrationShowsTheFirstErrorInFormOrderAndSavesAValidForm()
 	{
 		Program.Begin(Cenas.Cadastro);
 		Do("type nomecompleto Ana", "press ValidateFormSave.GravarCadastroUsuario");
@@ -106,7 +106,7 @@ public class Jobs : IDisposable
 	}
 
 	[Fact]
-	public void J2_IntroVideoPlaysThenTheCutSceneLoads()
+	public void IntroVideoPlaysThenTheCutSceneLoads()
 	{
 		Program.Begin(Cenas.Video);
 		Do("wait 2.5");
@@ -116,7 +116,7 @@ public class Jobs : IDisposable
 	}
 
 	[Fact]
-	public void J3_J8_CutSceneHidesTheCursorAndItsTriggerLoadsTheMuseumThatShowsIt()
+	public void CutSceneHidesTheCursorAndItsTriggerLoadsTheMuseumThatShowsIt()
 	{
 		Program.Begin(Cenas.CutScene);
 		Assert.False(Cursor.visible);
@@ -126,7 +126,7 @@ public class Jobs : IDisposable
 	}
 
 	[Fact]
-	public void J4_EscapeStopsWalkingAndAClickResumesItUnlessAModalIsOpen()
+	public void EscapeStopsWalkingAndAClickResumesItUnlessAModalIsOpen()
 	{
 		Program.Begin(Cenas.Museu);
 		FirstPersonController walking = Get<FirstPersonController>("Visitante");
@@ -148,7 +148,7 @@ public class Jobs : IDisposable
 	}
 
 	[Fact]
-	public void J5_ExhibitIsHighlightedUnderTheMouseUnlessAModalIsOpen()
+	public void ExhibitIsHighlightedUnderTheMouseUnlessAModalIsOpen()
 	{
 		Program.Begin(Cenas.Museu);
 		SpriteRenderer vaso = Get<SpriteRenderer>("Vaso");
@@ -161,7 +161,7 @@ public class Jobs : IDisposable
 	}
 
 	[Fact]
-	public void J6_ExhibitKeepsFacingTheCamera()
+	public void ExhibitKeepsFacingTheCamera()
 	{
 		Program.Begin(Cenas.Museu);
 		Transform vaso = Get<Transform>("Vaso");
@@ -174,7 +174,7 @@ public class Jobs : IDisposable
 	}
 
 	[Fact]
-	public void J7_ClickOnAnExhibitIsRecordedUnlessAPanelIsOpen()
+	public void ClickOnAnExhibitIsRecordedUnlessAPanelIsOpen()
 	{
 		Visita();
 		Do("point Vaso", "click");
@@ -187,7 +187,7 @@ public class Jobs : IDisposable
 	}
 
 	[Fact]
-	public void J7_AFailedPostDoesNotStopTheRecord()
+	public void AFailedPostDoesNotStopTheRecord()
 	{
 		Program.Begin(Cenas.Museu);
 		MuseuVirtualApi.Instance().url = "http://localhost:1/";
@@ -196,7 +196,7 @@ public class Jobs : IDisposable
 	}
 
 	[Fact]
-	public void J8_ClickOnTheDoorLoadsItsSceneUnlessAPanelIsOpen()
+	public void ClickOnTheDoorLoadsItsSceneUnlessAPanelIsOpen()
 	{
 		Program.Begin(Cenas.Museu);
 		Do("press ContributeManager.ShowContributePanel", "point Saida", "click");
@@ -206,7 +206,7 @@ public class Jobs : IDisposable
 	}
 
 	[Fact]
-	public void J9_DocumentsArePagedWithPrevAndNextShownOrHidden()
+	public void DocumentsArePagedWithPrevAndNextShownOrHidden()
 	{
 		Program.Begin(Cenas.Museu);
 		Do("press DocumentManager.ShowDocumentPanel");
@@ -227,7 +227,7 @@ public class Jobs : IDisposable
 	}
 
 	[Fact]
-	public void J10_CommentChecksTheAttachmentSavesAndMailsIt()
+	public void CommentChecksTheAttachmentSavesAndMailsIt()
 	{
 		Visita();
 		Do("press ContributeManager.ShowContributePanel");
@@ -263,7 +263,7 @@ public class Jobs : IDisposable
 	}
 
 	[Fact]
-	public void J11_AttachmentIsChosenInTheFileDialogAndACancelLeavesNone()
+	public void AttachmentIsChosenInTheFileDialogAndACancelLeavesNone()
 	{
 		Program.Begin(Cenas.Museu);
 		string nota = Path.Combine(Application.persistentDataPath, "nota.txt");
@@ -279,7 +279,7 @@ public class Jobs : IDisposable
 	}
 
 	[Fact]
-	public void J12_CharacterQuestionIsAnsweredSavedMailedAndClosed()
+	public void CharacterQuestionIsAnsweredSavedMailedAndClosed()
 	{
 		Visita();
 		FirstPersonController walking = Get<FirstPersonController>("Visitante");
@@ -303,7 +303,7 @@ public class Jobs : IDisposable
 	}
 
 	[Fact]
-	public void J13_ComplaintIsRefusedWhenEmptyAndMailedOtherwise()
+	public void ComplaintIsRefusedWhenEmptyAndMailedOtherwise()
 	{
 		Visita();
 		Do("press ReclameManager.ShowReclamePanel", "press ReclameManager.EnviarReclamacaoUsuario");
@@ -324,7 +324,7 @@ public class Jobs : IDisposable
 	}
 
 	[Fact]
-	public void J10_J12_J13_AMailTheServerRefusesShowsAnErrorAndTheFormAgain()
+	public void AMailTheServerRefusesShowsAnErrorAndTheFormAgain()
 	{
 		Visita();
 		SendEmail.Instance().password = "outra";
@@ -347,7 +347,7 @@ public class Jobs : IDisposable
 	}
 
 	[Fact]
-	public void J14_ButtonTextChangesColourUnderThePointer()
+	public void ButtonTextChangesColourUnderThePointer()
 	{
 		Program.Begin(Cenas.Museu);
 		HoverButtonText button = Get<HoverButtonText>("botaoContribua");
