@@ -74,7 +74,7 @@ public class SendEmail : MonoBehaviour
 		SmtpClient smtpServer = new SmtpClient(host);
 		smtpServer.Port = 587;
 
-		smtpServer.Credentials = new NetworkCredential(from, password) as ICredentialsByHost;
+		smtpServer.Credentials = new NetworkCredential(from, password);
 		smtpServer.EnableSsl = true;
 
 		// This callback is static on ServicePointManager, so it applies to every later TLS
@@ -123,7 +123,7 @@ public class SendEmail : MonoBehaviour
 		SmtpClient smtpServer = new SmtpClient(host);
 		smtpServer.Port = 587;
 
-		smtpServer.Credentials = new NetworkCredential(from, password) as ICredentialsByHost;
+		smtpServer.Credentials = new NetworkCredential(from, password);
 		smtpServer.EnableSsl = true;
 
 		ServicePointManager.ServerCertificateValidationCallback = delegate (object s
@@ -167,7 +167,7 @@ public class SendEmail : MonoBehaviour
 		SmtpClient smtpServer = new SmtpClient(host);
 		smtpServer.Port = 587;
 
-		smtpServer.Credentials = new NetworkCredential(from, password) as ICredentialsByHost;
+		smtpServer.Credentials = new NetworkCredential(from, password);
 		smtpServer.EnableSsl = true;
 
 		ServicePointManager.ServerCertificateValidationCallback = delegate (object s
