@@ -259,7 +259,7 @@ public class MuseuTests : IDisposable
 	// The visitor's keys on the file dialog once it shows, on the display the tests are given.
 	static Process Hands(string keys)
 	{
-		return Process.Start("bash", "-c \"timeout 60 xdotool search --sync --name '^Open$' sleep 1 " + keys + "\"");
+		return Process.Start("bash", "-c \"timeout 60 xdotool search --sync --onlyvisible --maxdepth 1 --name '^Open$' windowfocus --sync %1 sleep 1 " + keys + "\"");
 	}
 
 	[Fact]
