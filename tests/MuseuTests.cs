@@ -13,8 +13,8 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// Each part of the museum played as the visitor plays it, through the example's scenes, with the stand-in
-/// servers running.
+/// Each part of the museum played as the visitor plays it, through the example's scenes, with the
+/// stand-in servers running.
 /// </summary>
 public class MuseuTests : IDisposable
 {
